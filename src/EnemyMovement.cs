@@ -1,0 +1,49 @@
+using UnityEngine;
+
+/// <summary>
+/// Moves toward TargetPosition in fixed jumps of speed units, about every 0.01 s.
+/// </summary>
+public class EnemyMovement : MonoBehaviour, IEnemyMovable {
+	
+	public float speed = 3.3f;
+	
+	private float moveStep = 0.01f;
+	
+	private Vector3 _targetPos;
+	
+	// Use this for initialization
+	void Start () {
+		// The target defaults to the origin until someone sets it.
+		_targetPos = new Vector3(0, 0, 0);
+	}
+	
+	// IEnemyMovable Implementations
+	public Vector3 TargetPosition {
+		get { return _targetPos; }
+		set { _targetPos = value; }
+	}
+	
+	public float Speed {
+		get { return speed; }
+		set { speed = value; }
+	}
+
+	// Update is called once per frame
+	void Update () {
+		
+		moveStep -= Time.deltaTime;
+		if(moveStep < 0) {
+			Vector3 direction = (_targetPos - this.transform.position);
+			direction.Normalize();
+			// The step does not depend on frame time, so with speed 3.3 one tick moves 3.3 units
+			// and can overshoot the target.
+			this.transform.localPosition += speed * direction;
+			moveStep = 0.01f;
+		}
+	}
+	
+	// Public methods
+	public void increaseSpeed(float multiplier) {
+		speed *= multiplier;
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Tordara.Grids {
+	/// <summary>
+	/// Marker component with no members; it carries no state or logic of its own.
+	/// </summary>
+	public class EmptyCell : MonoBehaviour {
+	
+	}
+}
