@@ -33,10 +33,10 @@ public class ApplicationModel : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Always returns false, so Dialog skips straight to loading its level.
+	/// True while the dialog is not yet completed, so Dialog shows it once.
 	/// </summary>
 	public static bool shouldShowDialog(int dialog) {
-		return false;
+		return !ApplicationModel.dialogsCompleted[dialog];
 	}
 	
 	/// <summary>

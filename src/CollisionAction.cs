@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Applies attack or heal to hex cells it touches, once for every physics step of contact.
 /// </summary>
-public class CollisionAction : MonoBehaviour {
+public class CollisionAction : MonoBehaviour, IEnemyAction {
 	
 	public string actionType = "attack";
 	// Power of attack

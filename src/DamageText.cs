@@ -20,8 +20,7 @@ public class DamageText : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		if(alpha > 0) {
-			// The new z is taken from x.
-			transform.position = new Vector3(transform.position.x, transform.position.y + (scroll * Time.deltaTime) , transform.position.x);
+			transform.position = new Vector3(transform.position.x, transform.position.y + (scroll * Time.deltaTime) , transform.position.z);
 			// Example: with duration 1.5, alpha drops by about 0.67 per second and reaches zero
 			// after 1.5 s.
 			alpha -= Time.deltaTime / duration;

@@ -11,8 +11,8 @@ public class EnemyMovement : MonoBehaviour, IEnemyMovable {
 	
 	private Vector3 _targetPos;
 	
-	// Use this for initialization
-	void Start () {
+	// Runs at once on Instantiate, so a target given right after it is kept.
+	void Awake () {
 		// The target defaults to the origin until someone sets it.
 		_targetPos = new Vector3(0, 0, 0);
 	}
