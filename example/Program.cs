@@ -123,11 +123,11 @@ static class Program {
 
 	static void BuildLevel() {
 		Stage();
-		Cell<GameCell>("heart", "HexHeart", 0);
-		TurretCell turret = Cell<TurretCell>("turret", "Hex", 0);
+		Cell<GameCell>("heart", "HexHeart", 0, 0);
+		TurretCell turret = Cell<TurretCell>("turret", "Hex", 0, 52);
 		turret.turretProjectile = projectile;
 		turret.rangeSpherePrefab = rangeSphere;
-		for(int i = 1; i < 6; i++) { Cell<GameCell>("hex" + i, "Hex", i * 60); }
+		for(int i = 1; i < 6; i++) { Cell<GameCell>("hex" + i, "Hex", i * 60, 52); }
 
 		EnemyBehaviour basic = Enemy<EnemyBehaviour>("enemy", "attack", 60, 200);
 		basic.collisionEffect = effect;
@@ -192,10 +192,14 @@ static class Program {
 		return go;
 	}
 
-	// A hex cell with its nine frames, on the ring around the heart at the given angle.
-	internal static T Cell<T>(string name, string tag, float angle) where T : GameCell, new() {
-		float r = name == "heart" ? 0 : 52;
-		GameObject go = Place(name, r * (float)Math.Cos(angle * Math.PI / 180), r * (float)Math.Sin(angle * Math.PI / 180));
+	// An object at the given angle and distance from the heart.
+	static GameObject Around(string name, float angle, float distance) {
+		return Place(name, distance * (float)Math.Cos(angle * Math.PI / 180), distance * (float)Math.Sin(angle * Math.PI / 180));
+	}
+
+	// A hex cell with its nine frames, at the given angle and distance from the heart.
+	internal static T Cell<T>(string name, string tag, float angle, float distance) where T : GameCell, new() {
+		GameObject go = Around(name, angle, distance);
 		go.tag = tag;
 		Place("Sprite", 0, 0, go).AddComponent<SpriteRenderer>();
 		go.AddComponent<SphereCollider>().radius = 26;
@@ -206,7 +210,7 @@ static class Program {
 
 	// An enemy on its way in from the given angle and distance, heading for the heart.
 	internal static T Enemy<T>(string name, string action, float angle, float distance) where T : MonoBehaviour, new() {
-		GameObject go = Place(name, distance * (float)Math.Cos(angle * Math.PI / 180), distance * (float)Math.Sin(angle * Math.PI / 180));
+		GameObject go = Around(name, angle, distance);
 		go.AddComponent<SpriteRenderer>().color = ExampleUtils.Colors[(int)angle / 60];
 		go.AddComponent<SphereCollider>().radius = 10;
 		go.AddComponent<EnemyMovement>();

@@ -22,12 +22,15 @@ namespace UnityEngine {
 
 		public static void DestroyImmediate(Object obj) { Engine.Remove(obj); }
 
-		public static void DontDestroyOnLoad(Object target) { (target as GameObject ?? ((Component)target).gameObject).kept = true; }
+		public static void DontDestroyOnLoad(Object target) { Owner(target).kept = true; }
 
 		public static T[] FindObjectsOfType<T>() where T : Object { return Engine.LiveComponents().OfType<T>().ToArray(); }
 
+		// The object itself, or the GameObject that holds the component.
+		static GameObject Owner(Object obj) { return obj as GameObject ?? ((Component)obj).gameObject; }
+
 		static Object Clone(Object original, Vector3? position) {
-			GameObject src = original as GameObject ?? ((Component)original).gameObject;
+			GameObject src = Owner(original);
 			List<Component> made = new List<Component>();
 			GameObject go = Copy(src, null, made);
 			go.name = src.name + "(Clone)";

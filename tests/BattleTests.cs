@@ -28,7 +28,7 @@ public class BattleTests : GameTest {
 
 	[Fact]
 	public void HexCellShowsDamageFramesThenDiesAndStopsTouching() {
-		GameCell hex = Program.Cell<GameCell>("hex", "Hex", 0);
+		GameCell hex = Program.Cell<GameCell>("hex", "Hex", 0, 52);
 		for(int frame = 1; frame <= 5; frame++) {
 			hex.takeDamage(1);
 			Step(1);
@@ -48,7 +48,7 @@ public class BattleTests : GameTest {
 
 	[Fact]
 	public void HealingStopsAtFullThree() {
-		GameCell hex = Program.Cell<GameCell>("hex", "Hex", 0);
+		GameCell hex = Program.Cell<GameCell>("hex", "Hex", 0, 52);
 		for(int i = 0; i < 4; i++) { hex.healDamage(1); }
 		Step(1);
 		Assert.Equal(9, hex.Health);
@@ -59,7 +59,7 @@ public class BattleTests : GameTest {
 	public void HeartAtZeroBroadcastsDefeat() {
 		int defeats = 0;
 		Messenger.AddListener("defeatEvent", () => defeats++);
-		GameCell heart = Program.Cell<GameCell>("heart", "HexHeart", 0);
+		GameCell heart = Program.Cell<GameCell>("heart", "HexHeart", 0, 0);
 		for(int i = 0; i < 6; i++) { heart.takeDamage(1); }
 		Step(1);
 		Assert.Equal(1, defeats);
@@ -73,7 +73,7 @@ public class BattleTests : GameTest {
 	[InlineData("pierce", "HexHeart", 5, 0.99215686f)]
 	[InlineData("healpierce", "HexHeart", 7, 0.29803922f)]
 	public void ContactActsOnTheCellAndShowsAOne(string action, string tag, int health, float red) {
-		GameCell cell = Program.Cell<GameCell>(tag == "Hex" ? "hex" : "heart", tag, 0);
+		GameCell cell = Program.Cell<GameCell>("cell", tag, 0, tag == "Hex" ? 52 : 0);
 		EnemyBehaviour enemy = Enemy<EnemyBehaviour>(action, cell.transform.position.x);
 		enemy.collisionEffect = Program.effect;
 		enemy.damageText = Program.damageText;
@@ -100,7 +100,7 @@ public class BattleTests : GameTest {
 
 	[Fact]
 	public void EnemyLeavesOneEffectOnTouchingACellAndGoesAtItsTarget() {
-		Program.Cell<GameCell>("hex", "Hex", 0);
+		Program.Cell<GameCell>("hex", "Hex", 0, 52);
 		EnemyBehaviour enemy = Enemy<EnemyBehaviour>("attack", 100);
 		enemy.collisionEffect = Program.effect;
 		enemy.damageText = Program.damageText;
@@ -137,7 +137,7 @@ public class BattleTests : GameTest {
 
 	[Fact]
 	public void GravityEnemySpinsAndLeavesAWellThatRunsOut() {
-		Program.Cell<GameCell>("hex", "Hex", 0);
+		Program.Cell<GameCell>("hex", "Hex", 0, 52);
 		EnemyGravityBehaviour gravity = Enemy<EnemyGravityBehaviour>("attack", 100);
 		gravity.collisionEffect = Program.effect;
 		gravity.damageText = Program.damageText;
@@ -155,7 +155,7 @@ public class BattleTests : GameTest {
 
 	[Fact]
 	public void ExplodingEnemyCountsDownInItsColourGrowsAndExplodesOnce() {
-		Program.Cell<GameCell>("hex", "Hex", 0);
+		Program.Cell<GameCell>("hex", "Hex", 0, 52);
 		EnemyNovaBehaviour nova = Enemy<EnemyNovaBehaviour>("pierce", 100);
 		nova.collisionEffect = Program.effect;
 		nova.damageText = Program.damageText;
@@ -187,8 +187,8 @@ public class BattleTests : GameTest {
 
 	[Fact]
 	public void PiercingEnemyPassesAHexAndGoesAtTheHeart() {
-		GameCell heart = Program.Cell<GameCell>("heart", "HexHeart", 0);
-		GameCell hex = Program.Cell<GameCell>("hex", "Hex", 0);
+		GameCell heart = Program.Cell<GameCell>("heart", "HexHeart", 0, 0);
+		GameCell hex = Program.Cell<GameCell>("hex", "Hex", 0, 52);
 		EnemyPierceBehaviour pierce = Enemy<EnemyPierceBehaviour>("pierce", 100);
 		pierce.collisionEffect = Program.effect;
 		pierce.damageText = Program.damageText;
@@ -204,7 +204,7 @@ public class BattleTests : GameTest {
 	public void TurretFiresAtItsTargetAndTheRangeSpherePicksANewOne() {
 		int clicks = 0;
 		Messenger.AddListener("enableClicks", () => clicks++);
-		TurretCell turret = Program.Cell<TurretCell>("turret", "Hex", 0);
+		TurretCell turret = Program.Cell<TurretCell>("turret", "Hex", 0, 52);
 		turret.turretProjectile = Program.projectile;
 		turret.rangeSpherePrefab = Program.rangeSphere;
 		Step(32);
