@@ -26,9 +26,8 @@ public class EnemyGravityBehaviour : MonoBehaviour {
 		
 		transform.Rotate(0f, 0f, _rotationAmount * Time.deltaTime);
 		
-		// This is checked every frame, so once at the target it spawns a well each frame until
-		// destroyed.
-		if(Vector3.Distance(this.transform.localPosition, movement.TargetPosition) <= 0.1f) {
+		// The well stops the enemy, so it spawns once at the target.
+		if(movement.Speed > 0 && Vector3.Distance(this.transform.localPosition, movement.TargetPosition) <= 0.1f) {
 			createGravityWell();
 		}
 	}

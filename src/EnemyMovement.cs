@@ -34,10 +34,11 @@ public class EnemyMovement : MonoBehaviour, IEnemyMovable {
 		moveStep -= Time.deltaTime;
 		if(moveStep < 0) {
 			Vector3 direction = (_targetPos - this.transform.position);
+			float distance = direction.magnitude;
 			direction.Normalize();
-			// The step does not depend on frame time, so with speed 3.3 one tick moves 3.3 units
-			// and can overshoot the target.
-			this.transform.localPosition += speed * direction;
+			// The step does not depend on frame time: one tick moves speed units, or less when the
+			// target is nearer, so it stops on the target.
+			this.transform.localPosition += Mathf.Min(speed, distance) * direction;
 			moveStep = 0.01f;
 		}
 	}

@@ -24,6 +24,9 @@ public class BattleTests : GameTest {
 		Step(1);
 		Assert.Equal(6.6, movement.Speed, 3);
 		Assert.Equal(100 - 4 * 3.3, go.transform.position.x, 3);
+		movement.TargetPosition = new Vector3(85, 0, 0);
+		Step(2);
+		Assert.Equal(85, go.transform.position.x, 3);
 	}
 
 	[Fact]
@@ -154,6 +157,15 @@ public class BattleTests : GameTest {
 	}
 
 	[Fact]
+	public void GravityEnemyLeavesOneWellAtItsTarget() {
+		EnemyGravityBehaviour gravity = Enemy<EnemyGravityBehaviour>("attack", 100);
+		gravity.gravityWell = Program.well;
+		Mover(gravity).TargetPosition = new Vector3(95, 0, 0);
+		Step(30);
+		Assert.Single(All<GravityWell>());
+	}
+
+	[Fact]
 	public void ExplodingEnemyCountsDownInItsColourGrowsAndExplodesOnce() {
 		Program.Cell<GameCell>("hex", "Hex", 0, 52);
 		EnemyNovaBehaviour nova = Enemy<EnemyNovaBehaviour>("pierce", 100);
@@ -212,7 +224,8 @@ public class BattleTests : GameTest {
 
 		turret.SendMessage("OnDoubleClick");
 		Step(1);
-		Assert.Single(All<RangeSphere>());
+		Assert.Equal(turret.range, All<RangeSphere>().Single().transform.localScale.x);
+		Assert.Equal(1f, Program.rangeSphere.transform.localScale.x);
 		Input.mousePosition = new Vector3(768, 220, 0);
 		Input.PressMouseButton(0);
 		Step(1);
@@ -220,6 +233,19 @@ public class BattleTests : GameTest {
 		Assert.Equal(1, clicks);
 		Step(30);
 		Assert.Equal(new Vector3(200, -100, 0), Mover(All<EnemyMovement>().Last()).TargetPosition);
+	}
+
+	[Fact]
+	public void TurretShowsItsDamageAndOnceDeadStopsFiring() {
+		TurretCell turret = Program.Cell<TurretCell>("turret", "Hex", 0, 52);
+		turret.turretProjectile = Program.projectile;
+		turret.takeDamage(1);
+		Step(1);
+		Assert.Equal(1, turret.FrameIndex);
+		for(int i = 0; i < 5; i++) { turret.takeDamage(1); }
+		Step(40);
+		Assert.False(turret.SpriteRenderer.enabled);
+		Assert.Empty(All<EnemyMovement>());
 	}
 
 	[Fact]

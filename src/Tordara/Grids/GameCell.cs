@@ -118,7 +118,7 @@ namespace Tordara.Grids {
 		/// Health 1 to 5 shows rising damage frames (1 is Damage5), 6 shows Empty, 7 to 9 show
 		/// Full; anything else falls back to Empty.
 		/// </summary>
-		void Update () {
+		protected virtual void Update () {
 			switch(_health) {
 				case 1:
 					FrameIndex = (int)Hexes.Damage5;

@@ -23,19 +23,18 @@ namespace Tordara.Grids {
 		// Use this for initialization
 		void Start () {
 			_timeTillShoot = rateOfFire;
-			// Scales the prefab asset itself, so each Start scales it again.
-			rangeSpherePrefab.transform.ScaleByXYZ(range);
 			// Default target is offset 50 units up and right until the player picks one.
 			_targetPosition = new Vector3(this.transform.position.x + 50, this.transform.position.y + 50, 0);
 		}
 		
 		// Update is called once per frame
-		void Update () {
+		protected override void Update () {
+			base.Update();
 
 			_timeTillShoot -= Time.deltaTime;
 			// After each shot the timer resets to the full interval instead of carrying over the
 			// overshoot.
-			if(_timeTillShoot < 0) {
+			if(_timeTillShoot < 0 && !Dead) {
 				spawnProjectile(this.transform.position);
 				_timeTillShoot = rateOfFire;
 			}
@@ -44,6 +43,7 @@ namespace Tordara.Grids {
 				
 				if(_rangeInstance == null) {
 					_rangeInstance = Instantiate(rangeSpherePrefab, this.transform.position, Quaternion.identity) as GameObject;
+					_rangeInstance.transform.ScaleByXYZ(range);
 				}
 
 				// The first left click while the range sphere is shown sets the new target and
