@@ -50,8 +50,7 @@ namespace Tordara.Grids {
 				// closes the sphere.
 				if(Input.GetMouseButtonDown(0)) {
 					_showRange = false;
-					Vector3 rangePos = _rangeInstance.GetComponent<RangeSphere>().getPositionClicked();
-					_targetPosition = rangePos;
+					_targetPosition = _rangeInstance.GetComponent<RangeSphere>().getPositionClicked();
 					Destroy(_rangeInstance);
 					// Turns clicks back on once aiming ends.
 					Messenger.Broadcast("enableClicks");
@@ -75,8 +74,8 @@ namespace Tordara.Grids {
 			_projectileInstance = Instantiate(turretProjectile, position, Quaternion.identity) as GameObject;
 			// The projectile prefab must carry a component implementing IEnemyMovable, or the cast
 			// result is null and the next line throws.
-			IEnemyMovable _projMo = (IEnemyMovable)_projectileInstance.GetComponent(typeof(IEnemyMovable));
-			_projMo.TargetPosition = _targetPosition;
+			IEnemyMovable projectileMovement = (IEnemyMovable)_projectileInstance.GetComponent(typeof(IEnemyMovable));
+			projectileMovement.TargetPosition = _targetPosition;
 		}
 			
 		void OnGUI() {
