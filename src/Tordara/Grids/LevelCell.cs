@@ -50,16 +50,13 @@ namespace Tordara.Grids {
 			SpriteRenderer sr = this.transform.FindChild("Sprite").GetComponent<SpriteRenderer>();
 			
 			if(_levelComplete == false) {
-				Sprite sprite = (Sprite)Resources.Load("HexCircleEmpty", typeof(Sprite));
-				sr.sprite = sprite;
+				sr.sprite = (Sprite)Resources.Load("HexCircleEmpty", typeof(Sprite));
 				sr.color = ExampleUtils.Colors[3];
 			} else if(this.name == "0") {
-				Sprite sprite = (Sprite)Resources.Load("Sun", typeof(Sprite));
-				sr.sprite = sprite;
+				sr.sprite = (Sprite)Resources.Load("Sun", typeof(Sprite));
 				sr.color = ExampleUtils.Colors[2];
 			} else {
-				Sprite sprite = (Sprite)Resources.Load("HexCircle", typeof(Sprite));
-				sr.sprite = sprite;
+				sr.sprite = (Sprite)Resources.Load("HexCircle", typeof(Sprite));
 				// The level number indexes the colour table, so it must stay within the size of
 				// ExampleUtils.Colors.
 				sr.color = ExampleUtils.Colors[getLevel()];
