@@ -42,15 +42,13 @@ public class EnemyNovaBehaviour : MonoBehaviour {
 	
 	private void spawnExplodeTimerText() {
 		if(_canExplode) {
-			Vector3 dmg = Camera.main.WorldToViewportPoint(transform.position);
-			float x = dmg.x;
-			float y = dmg.y;
-			x = Mathf.Clamp(x, 0.05f, 0.95f);
-			y = Mathf.Clamp(y, 0.05f, 0.9f);
+			Vector3 viewportPoint = Camera.main.WorldToViewportPoint(transform.position);
+			float x = Mathf.Clamp(viewportPoint.x, 0.05f, 0.95f);
+			float y = Mathf.Clamp(viewportPoint.y, 0.05f, 0.9f);
 			
-			GameObject dmgObj = Instantiate(damageText, new Vector3(x, y, 0), Quaternion.identity) as GameObject;
-			dmgObj.GetComponent<DamageText>().color = _color;
-			dmgObj.guiText.text = explodeText.ToString();
+			GameObject timerText = Instantiate(damageText, new Vector3(x, y, 0), Quaternion.identity) as GameObject;
+			timerText.GetComponent<DamageText>().color = _color;
+			timerText.guiText.text = explodeText.ToString();
 			explodeText--;
 		}
 	}
