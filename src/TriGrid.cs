@@ -38,8 +38,7 @@ public class TriGrid : GLMonoBehaviour
             foreach (FlatTriPoint p in grid)
             {
                 SpriteCell cell = grid[p];
-                bool full = fullDict[cell];
-                if(!full)
+                if(!fullDict[cell])
                 {
                     cell.Color = new Color(139f / 255, 249f / 255, 210f / 255); // Mint
                     fullDict[cell] = true;
@@ -58,15 +57,15 @@ public class TriGrid : GLMonoBehaviour
 
         // Hides at most five tiles, and fewer if fewer are visible.
         int damage = 5;
-        // Reverse() buffers every entry before yielding, so writing fullDict[dict.Key] inside the
+        // Reverse() buffers every entry before yielding, so writing fullDict[entry.Key] inside the
         // loop does not touch the enumeration. Entries are visited opposite to the dictionary's
         // enumeration order.
-        foreach (KeyValuePair<SpriteCell, bool> dict in fullDict.Reverse())
+        foreach (KeyValuePair<SpriteCell, bool> entry in fullDict.Reverse())
         {
-            if(dict.Value && damage > 0)
+            if(entry.Value && damage > 0)
             {
-                fullDict[dict.Key] = false;
-                dict.Key.Color = new Color(139f / 255, 249f / 255, 210f / 255,0); // Mint
+                fullDict[entry.Key] = false;
+                entry.Key.Color = new Color(139f / 255, 249f / 255, 210f / 255,0); // Mint
 
                 damage--;
             }
@@ -95,11 +94,10 @@ public class TriGrid : GLMonoBehaviour
         foreach (FlatTriPoint p in grid)
         {
             SpriteCell cell = Instantiate(cellPrefab);
-            Vector3 pos = map[p];
 
             cell.transform.parent = root.transform;
             cell.transform.localScale = new Vector3(0.2f, 0.2f, 1);
-            cell.transform.localPosition = pos;
+            cell.transform.localPosition = map[p];
             cell.Color = new Color(139f / 255, 249f / 255, 210f / 255, 0); // Mint
             cell.name = p.ToString();
 
