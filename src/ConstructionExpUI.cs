@@ -7,7 +7,7 @@ public class ConstructionExpUI : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		guiText.text = string.Empty + ApplicationModel.currentExperience;
+		guiText.text = "" + ApplicationModel.currentExperience;
 	}
 	
 	// Update is called once per frame
