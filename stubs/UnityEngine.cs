@@ -12,7 +12,7 @@ namespace UnityEngine {
 		public virtual string name { get; set; }
 		internal virtual bool Gone { get { return false; } }
 
-		public static implicit operator bool(Object o) { return (object)o != null && !o.Gone; }
+		public static implicit operator bool(Object o) { return o != null && !o.Gone; }
 
 		public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null); }
 
